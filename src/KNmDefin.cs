@@ -40,8 +40,8 @@ namespace KNmDefinBD
         /// <summary>
         /// The service contract requires a session, so a new channel starts with no login. This
         /// rebuilds the channel from the stored arguments and replays the stored login. It needs
-        /// Set_Appserver and ProgramLogin to have run first. A login result of 1 is reported as a
-        /// COM error carrying the service's error text.
+        /// Set_Appserver and ProgramLogin to have run first. A login result of 1, from a refusal or
+        /// a communication failure, is reported as a COM error carrying its error text.
         /// </summary>
         private void InicializaServer()
         {
@@ -308,19 +308,18 @@ namespace KNmDefinBD
             }
             catch (CommunicationException ex)
             {
-                // A communication failure or timeout here is not thrown. The method returns 0,
-                // sets the output data to 0 and puts the exception text in the error string.
-                // InicializaServer raises an error only when the result is 1, so it continues
-                // after this outcome.
+                // A communication failure or timeout here is not thrown. The method returns the
+                // failed-login result 1, sets the output data to 0 and puts the exception text in
+                // the error string, so InicializaServer raises it as a COM error.
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (TimeoutException ex)
             {
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             }
             catch (Exception ex)
             {
