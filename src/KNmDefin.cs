@@ -278,13 +278,15 @@ namespace KNmDefinBD
         #region IKNmDefin Members
 
         /// <summary>
-        /// These values are kept for InicializaServer. Each call creates a new channel and assigns
-        /// it to com, leaving the previous one unclosed.
+        /// These values are kept for InicializaServer. Each call aborts the previous channel, which
+        /// may be faulted, then creates a new channel and assigns it to com.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {
             g_valueA = valueA;
             g_valueB = valueB;
+            if (com != null)
+                ((IClientChannel)com).Abort();
             com = new ServiceWrapper<ServiceReference.IGatewayService>(valueA, valueB).Channel;
         }
 
