@@ -22,7 +22,7 @@ namespace KNmDefinBD
         /// This must be called before any other member, because it creates the channel that every
         /// other call uses.
         /// </summary>
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string baseAddress, string serviceName);
 
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
 

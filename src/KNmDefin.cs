@@ -34,8 +34,8 @@ namespace KNmDefinBD
         /// </summary>
         object g_data_in, g_data_out;
         string g_Txterror;
-        string g_valueA;
-        string g_valueB;
+        string g_baseAddress;
+        string g_serviceName;
 
         /// <summary>
         /// The service contract requires a session, so a new channel starts with no login. This
@@ -45,7 +45,7 @@ namespace KNmDefinBD
         /// </summary>
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_baseAddress, g_serviceName);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
                 throw new COMException(g_Txterror);
         }
@@ -281,13 +281,13 @@ namespace KNmDefinBD
         /// These values are kept for InicializaServer. Each call aborts the previous channel, which
         /// may be faulted, then creates a new channel and assigns it to com.
         /// </summary>
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string baseAddress, string serviceName)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_baseAddress = baseAddress;
+            g_serviceName = serviceName;
             if (com != null)
                 ((IClientChannel)com).Abort();
-            com = new ServiceWrapper<ServiceReference.IGatewayService>(valueA, valueB).Channel;
+            com = new ServiceWrapper<ServiceReference.IGatewayService>(baseAddress, serviceName).Channel;
         }
 
         public int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError)
