@@ -1,11 +1,5 @@
 using System;
-using System.Net.Security;
-using System.Security.Cryptography.X509Certificates;
 using System.Runtime.InteropServices;
-using System.ServiceModel;
-
-using Midas ;
-using KactusDiscovery;
 
 namespace KNmDefinBD
 {

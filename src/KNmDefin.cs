@@ -1,7 +1,4 @@
 using System;
-using System.Net.Security;
-using System.Security.Cryptography.X509Certificates;
-using System.Security;
 using System.Runtime.InteropServices;
 using System.ServiceModel;
 using KactusDiscovery;
