@@ -295,9 +295,8 @@ namespace KNmDefinBD
                 // The raw input is stored before the cast, so a later reconnect replays exactly
                 // this login.
                 g_data_in = p_data_in;
-                object[] _p_data_in = (object[])p_data_in;
                 object[] _p_data_out;
-                int _outValue = com.ProgramLogin(_p_data_in, out _p_data_out, out p_txtError);
+                int _outValue = com.ProgramLogin((object[])p_data_in, out _p_data_out, out p_txtError);
                 p_data_out = _p_data_out;
                 return _outValue;
             }
@@ -421,9 +420,8 @@ namespace KNmDefinBD
         {
             try
             {
-                object[] _pArrPrograma = (object[])pArrPrograma;
                 object[] _pDataOUT;
-                com.BuscarPathProgramaArreglo(_pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out _pDataOUT);
+                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out _pDataOUT);
                 pDataOUT = _pDataOUT;
 
             }
@@ -450,13 +448,7 @@ namespace KNmDefinBD
         {
             try
             {
-                object[] _pDataIN = (object[])pDataIN;
-
-                int _outValue = com.GenerarRMT(_pDataIN);
-
-
-                return _outValue;
-
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (FaultException ex)
             {
@@ -480,8 +472,7 @@ namespace KNmDefinBD
         {
             try
             {
-                object[] _pDataIN = (object[])pDataIN;
-                com.AsignaEmpresa(_pDataIN);
+                com.AsignaEmpresa((object[])pDataIN);
 
             }
             catch (FaultException ex)
@@ -508,11 +499,9 @@ namespace KNmDefinBD
             try
             {
                 // The cast is inside the try, so a non-array input is reported as a COMException
-                // with the type name. The retry paths repeat the cast because locals declared in
-                // the try are not in scope inside the catches.
-                object[] _pDataIN = (object[])pDataIN;
+                // with the type name. The retry paths cast the input again.
                 object[] _pDataOUT;
-                int _outValue = com.EjecutarSQL(_pDataIN, out _pDataOUT, out pStError);
+                int _outValue = com.EjecutarSQL((object[])pDataIN, out _pDataOUT, out pStError);
                 pDataOUT = _pDataOUT;
                 return _outValue;
             }
@@ -526,9 +515,8 @@ namespace KNmDefinBD
                 // have reached the server before the connection failed.
                 InicializaServer();
 
-                object[] _pDataIN = (object[])pDataIN;
                 object[] _pDataOUT;
-                int _outValue = com.EjecutarSQL(_pDataIN, out _pDataOUT, out pStError);
+                int _outValue = com.EjecutarSQL((object[])pDataIN, out _pDataOUT, out pStError);
                 pDataOUT = _pDataOUT;
                 return _outValue;
 
@@ -537,9 +525,8 @@ namespace KNmDefinBD
             {
                 InicializaServer();
 
-                object[] _pDataIN = (object[])pDataIN;
                 object[] _pDataOUT;
-                int _outValue = com.EjecutarSQL(_pDataIN, out _pDataOUT, out pStError);
+                int _outValue = com.EjecutarSQL((object[])pDataIN, out _pDataOUT, out pStError);
                 pDataOUT = _pDataOUT;
                 return _outValue;
             }
