@@ -107,7 +107,7 @@ namespace KNmDefinBD
                 object _Records = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref _pParams, ref OwnerData);
                 // Params is cleared after a successful call, so the caller's parameter value is
                 // not sent with the query again.
-                Params = "";//Registro ficticio para evitar se enve el query a parametro de nuevo
+                Params = "";//Registro ficticio para evitar se envie el query a parametro de nuevo
 
                 return _Records;
              }
@@ -119,7 +119,7 @@ namespace KNmDefinBD
             {
                 InicializaServer();
                 object _Records = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref _pParams, ref OwnerData);
-                Params = "";//Registro ficticio para evitar se enve el query a parametro de nuevo
+                Params = "";//Registro ficticio para evitar se envie el query a parametro de nuevo
 
                 return _Records;
             }
@@ -127,7 +127,7 @@ namespace KNmDefinBD
             {
                  InicializaServer();
                 object _Records = com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref _pParams, ref OwnerData);
-                Params = "";//Registro ficticio para evitar se enve el query a parametro de nuevo
+                Params = "";//Registro ficticio para evitar se envie el query a parametro de nuevo
 
                 return _Records;
              }
